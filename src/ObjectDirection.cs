@@ -1,0 +1,5 @@
+public enum ObjectDirection {
+	Left,
+	Still,
+	Right
+}
