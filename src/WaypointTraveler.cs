@@ -589,11 +589,13 @@ public class WaypointTraveler : MonoBehaviour
     }
 
     /// <summary>
-    /// Only stops movement; the audio is left as it is.
+    /// Only stops movement; the audio is left as it is. The delayed start is put out of reach, or
+    /// Update would set the traveler going again on the next frame.
     /// </summary>
     private void OnGameEnded()
     {
         doStartTraveling = false;
+        startTravelingTime = float.MaxValue;
     }
 
     IEnumerator DisableCollider()
