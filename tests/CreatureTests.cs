@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -62,9 +63,9 @@ public class CreatureTests : SceneTest {
         popup.transform.parent = fish.transform;
         popup.AddComponent<Text>();
         popup.AddComponent<Shadow>();
-        var smart = Add<SmartFish>(fish, "raycastDirections", new[] { new Vector2(0, -1) }, "raycastDistance", 2f,
-            "raycastLayerMask", (LayerMask)(1 << 8), "jumpThrust", new Vector2(0, 10), "value", 5);
-        for (int i = 0; i < fields.Length; i += 2) Engine.Set(smart, (string)fields[i], fields[i + 1]);
+        var settings = new object[] { "raycastDirections", new[] { new Vector2(0, -1) }, "raycastDistance", 2f,
+            "raycastLayerMask", (LayerMask)(1 << 8), "jumpThrust", new Vector2(0, 10), "value", 5 };
+        Add<SmartFish>(fish, settings.Concat(fields).ToArray());
         Active(fish);
     }
 

@@ -17,8 +17,8 @@ public class WaypointTravelerTests : SceneTest {
         var o = Make("Traveler");
         o.AddComponent<SpriteRenderer>();
         o.AddComponent<AudioSource>();
-        var traveler = Add<WaypointTraveler>(o, "WaypointPositions", points.ToList(), "speed", 2.5f, "travelSFX", Clip("Whir"));
-        for (int i = 0; i < fields.Length; i += 2) Engine.Set(traveler, (string)fields[i], fields[i + 1]);
+        var traveler = Add<WaypointTraveler>(o, new object[] { "WaypointPositions", points.ToList(), "speed", 2.5f, "travelSFX", Clip("Whir") }
+            .Concat(fields).ToArray());
         Active(o);
         return traveler;
     }
