@@ -55,21 +55,23 @@ namespace UnityEngine {
                          .SelectMany(o => o.GetComponents<BoxCollider2D>()).Where(b => b.enabled)) {
                 Vector2 centre = box.transform.position;
                 float near = 0, far = distance;
-                for (int axis = 0; axis < 2; axis++) {
-                    float o = axis == 0 ? origin.x : origin.y, dir = axis == 0 ? d.x : d.y;
-                    float min = (axis == 0 ? centre.x + box.offset.x - box.size.x / 2 : centre.y + box.offset.y - box.size.y / 2) - o;
-                    float max = min + (axis == 0 ? box.size.x : box.size.y);
-                    if (Math.Abs(dir) < 1e-6f) {
-                        if (min > 0 || max < 0) far = -1;
-                        continue;
-                    }
-                    near = Math.Max(near, Math.Min(min / dir, max / dir));
-                    far = Math.Min(far, Math.Max(min / dir, max / dir));
-                }
+                Slab(origin.x, d.x, centre.x + box.offset.x, box.size.x, ref near, ref far);
+                Slab(origin.y, d.y, centre.y + box.offset.y, box.size.y, ref near, ref far);
                 if (near <= far && near < hit.distance) hit = new RaycastHit2D { collider = box, distance = near };
             }
             if (hit.collider == null) hit.distance = 0;
             return hit;
+        }
+
+        // Narrows the stretch of the ray, from near to far, that lies within the box along one axis.
+        static void Slab(float origin, float dir, float centre, float size, ref float near, ref float far) {
+            float min = centre - size / 2 - origin, max = min + size;
+            if (Math.Abs(dir) < 1e-6f) {
+                if (min > 0 || max < 0) far = -1;
+                return;
+            }
+            near = Math.Max(near, Math.Min(min / dir, max / dir));
+            far = Math.Min(far, Math.Max(min / dir, max / dir));
         }
     }
 }
