@@ -67,7 +67,8 @@ public class Startup : MonoBehaviour {
 	}
 
 	private IEnumerator FadeOutTutorialButton () {
-		tutButtonGroup.interactable = true;
+		tutButtonGroup.interactable = false;
+		elapsedTime = 0f;
 
 		while (tutButtonGroup.alpha > 0) {
 			elapsedTime += Time.deltaTime;

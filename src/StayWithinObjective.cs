@@ -72,12 +72,12 @@ public class StayWithinObjective : MonoBehaviour {
 		if (alreadyTriggered == false) {
 			bool checkElapsed = false;
 
-			// Time counts only while a required occupant is present.
+			// Time counts only while every required occupant is present.
 			if (birdMustStay == true && eggMustStay == true && playerHere == true && eggHere == true) {
 				checkElapsed = true;
-			} else if (birdMustStay == true && playerHere == true) {
+			} else if (birdMustStay == true && eggMustStay == false && playerHere == true) {
 				checkElapsed = true;
-			} else if (eggMustStay == true && eggHere == true) {
+			} else if (eggMustStay == true && birdMustStay == false && eggHere == true) {
 				checkElapsed = true;
 			} else {
 				checkElapsed = false;

@@ -478,8 +478,9 @@ public class WaypointTraveler : MonoBehaviour
                         if (palindromeThroughWaypoints)
                         {
                             reverseWaypointOrder = false;
-                            // Index 0 was just reached, so forward travel resumes at index 1.
-                            currentWaypoint = 1;
+                            // Index 0 was just reached, so forward travel resumes at index 1, or
+                            // stays at 0 when it is the only waypoint.
+                            currentWaypoint = WaypointPositions.Count > 1 ? 1 : 0;
                         }
                         else
                         {
@@ -642,11 +643,13 @@ public class WaypointTraveler : MonoBehaviour
     IEnumerator Deactivate()
     {
         yield return new WaitForSeconds(0.75f);
-        // Restores the text and shadow so a reactivated traveler starts clean; deactivating also
-        // runs OnDisable, which removes the event handlers.
+        // Restores the text, shadow, collider and death state so a reactivated traveler starts
+        // clean; deactivating also runs OnDisable, which removes the event handlers.
         valueText.text = string.Empty;
         valueText.fontSize = startingFontSize;
         shadow.enabled = true;
+        col.enabled = true;
+        sentToDeath = false;
         this.gameObject.SetActive(false);
     }
 

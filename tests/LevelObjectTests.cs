@@ -161,6 +161,15 @@ public class LevelObjectTests : SceneTest {
             }
             Assert.Equal((1, 1), (accomplished, failed));
             Assert.False(zone.activeSelf);
+
+            var both = Make("Both");
+            Add<StayWithinObjective>(both, "secondsRequiredToStay", 0.1f, "eggMustStay", true);
+            Active(both);
+            for (int frame = 0; frame < 8; frame++) {
+                both.SendMessage("OnTriggerStay2D", bird);
+                Run(0.02f);
+            }
+            Assert.Equal(1, accomplished);
         } finally {
             StayWithinObjective.AccomplishedObjective -= done;
             StayWithinObjective.FailedObjective -= left;

@@ -1,6 +1,14 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
+
+// An enemy of the full game, which stomps its traveler as the bird lands on it.
+public class Stompable : WaypointTraveler {
+    public void Stomp() {
+        FallToDeath();
+    }
+}
 
 public class WaypointTravelerTests : SceneTest {
     static GameObject[] Triangle() {
@@ -60,6 +68,37 @@ public class WaypointTravelerTests : SceneTest {
         Assert.Equal("012", Visits(resetting, points, 3));
         Run(0.04f);
         Assert.True(resetting.transform.position.sqrMagnitude < 0.01f);
+        Engine.Launch("Level");
+        var lone = new[] { Point(1, 0) };
+        Assert.Equal("0", Visits(Traveler(lone, "palindromeThroughWaypoints", true, "reverseWaypointOrder", true), lone, 1));
+        Run(0.1f);
+    }
+
+    [Fact]
+    public void StompedWaypointTravelerFallsScoresAndCanBeStompedAgainOnceReactivated() {
+        var round = Round();
+        var o = Make("Enemy");
+        o.AddComponent<SpriteRenderer>();
+        o.AddComponent<AudioSource>();
+        var body = o.AddComponent<BoxCollider2D>();
+        var canvas = Active(Make("Value"));
+        canvas.transform.parent = o.transform;
+        canvas.AddComponent<Canvas>();
+        canvas.AddComponent<RectTransform>();
+        canvas.AddComponent<Text>();
+        canvas.AddComponent<Shadow>();
+        var enemy = Add<Stompable>(o, "WaypointPositions", Triangle().ToList(), "showValueOnContact", true);
+        Active(o);
+        enemy.Stomp();
+        Run(0.2f);
+        Assert.True(enemy.transform.position.y < 0 && !body.enabled);
+        Assert.Equal(100, round.Score);
+        Run(2f);
+        Assert.False(o.activeSelf);
+        enemy.ActivateWaypointTraveler(null, Bird());
+        Assert.True(body.enabled);
+        enemy.Stomp();
+        Assert.Equal(200, round.Score);
     }
 
     [Fact]
