@@ -21,7 +21,7 @@ public class SmartFish : MonoBehaviour {
 	private Shadow shadow;
 
 
-	private bool alreadyAwaredValue;
+	private bool alreadyAwardedValue;
 	private bool detectStomp;
 	private float lastJumpTime;
 	private Rigidbody2D rb2d;
@@ -56,7 +56,7 @@ public class SmartFish : MonoBehaviour {
 
 	private void FixedUpdate () {
 		//Check if there's any chance we should not jump
-		bool okayToJump = !alreadyAwaredValue;
+		bool okayToJump = !alreadyAwardedValue;
 		// Any ray hitting a JumpFreeZone or SafeLandingSurface blocks this step's jump. Rays draw
 		// green for no hit, red for blocking, yellow otherwise.
 		foreach (Vector2 direction in raycastDirections) {
@@ -160,7 +160,7 @@ public class SmartFish : MonoBehaviour {
 		StartCoroutine (DisableCollider ());
 
 		//Hang around a minute
-		alreadyAwaredValue = true;
+		alreadyAwardedValue = true;
 
 		//Sink!
 		swimThrust = sinkThrust;
